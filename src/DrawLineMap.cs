@@ -113,7 +113,7 @@ public class DrawLineMap : MonoBehaviour
 
         // Solo agregar punto si se ha movido lo suficiente (mejora rendimiento y suavidad)
         if (todosLosPuntosDibujados.Count > 0 &&
-            Vector2.Distance(todosLosPuntosDibujados[todosLosPuntosDibujados.Count - 1], posMouse) >
+            Vector2.Distance(todosLosPuntosDibujados[todosLosPuntosDibujados.Count - 1], posMouse - (Vector2)Camera.main.transform.position) >
             distanciaMinimaEntrePuntos)
         {
             AgregarPuntoATrazo(posMouse);
