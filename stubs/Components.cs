@@ -91,8 +91,9 @@ namespace UnityEngine
                 float exit = float.MaxValue;
                 float[] o = { ray.origin.x, ray.origin.y, ray.origin.z };
                 float[] d = { ray.direction.x, ray.direction.y, ray.direction.z };
-                float[] min = { c.bounds.min.x, c.bounds.min.y, c.bounds.min.z };
-                float[] max = { c.bounds.max.x, c.bounds.max.y, c.bounds.max.z };
+                Bounds b = c.bounds;
+                float[] min = { b.min.x, b.min.y, b.min.z };
+                float[] max = { b.max.x, b.max.y, b.max.z };
                 for (int i = 0; i < 3; i++)
                 {
                     if (Math.Abs(d[i]) < 1e-6f)
