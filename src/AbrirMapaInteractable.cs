@@ -36,11 +36,11 @@ public class AbrirMapaInteractable : Interactable
         // is closed.
         if (Pausa.Instance != null && Pausa.Instance.IsPaused)
         {
-            if (panelMapaTrazo.activeSelf)
+            if (panelMapaTrazo != null && panelMapaTrazo.activeSelf)
             {
                 panelMapaTrazo.SetActive(false);
             }
-            if (mapaUI.activeSelf)
+            if (mapaUI != null && mapaUI.activeSelf)
             {
                 mapaUI.SetActive(false);
             }
