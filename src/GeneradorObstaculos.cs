@@ -20,10 +20,10 @@ public class GeneradorObstaculos : MonoBehaviour
     }
     void Start()
     {
-        StartCoroutine(GenerarPbstaculos());
+        StartCoroutine(GenerarObstaculos());
     }
 
-    System.Collections.IEnumerator GenerarPbstaculos()
+    System.Collections.IEnumerator GenerarObstaculos()
     {
         while (true)
         {
