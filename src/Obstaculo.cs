@@ -13,14 +13,14 @@ public class Obstaculo : MonoBehaviour
     private bool tocoSuelo = false;
 
     private Collider ColliderMuro;
-    private Collider CollideraOstaculo;
+    private Collider ColliderObstaculo;
     void Start()
     {
         ColliderMuro = GameObject.FindGameObjectWithTag("Pared 3")?.GetComponent<Collider>();
-        CollideraOstaculo = GetComponent<Collider>();
+        ColliderObstaculo = GetComponent<Collider>();
         // Lets obstacles pass through the wall tagged "Pared 3", so a scene with that wall is
         // assumed.
-        Physics.IgnoreCollision(CollideraOstaculo, ColliderMuro, true);
+        Physics.IgnoreCollision(ColliderObstaculo, ColliderMuro, true);
 
         // Each obstacle destroys itself after tiempoVida seconds, whether or not it landed.
         Destroy(gameObject, tiempoVida);
