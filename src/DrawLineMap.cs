@@ -184,13 +184,13 @@ public class DrawLineMap : MonoBehaviour
         }
 
         // Calculo de porcentaje de precisión (aciertos por cobertura)
-        float PrecisiondUsuario = ((float)aciertos / todosLosPuntosDibujados.Count) * ((float)puntosReferenciaEncontrados / puntosReferencia.Count) * 100f;
+        float precisionUsuario = ((float)aciertos / todosLosPuntosDibujados.Count) * ((float)puntosReferenciaEncontrados / puntosReferencia.Count) * 100f;
 
         
         Debug.Log(string.Format("{0}/{1} | {2}/{3}", aciertos, todosLosPuntosDibujados.Count,puntosReferenciaEncontrados,puntosReferencia.Count));
-        if (PrecisiondUsuario >= precisionParaVictoria)
+        if (precisionUsuario >= precisionParaVictoria)
         {
-            Debug.Log($"¡Ganaste! Precisión alcanzada: {PrecisiondUsuario:F1}%");
+            Debug.Log($"¡Ganaste! Precisión alcanzada: {precisionUsuario:F1}%");
             juegoTerminado = true;
             
             // Activar el paso al templo
@@ -211,7 +211,7 @@ public class DrawLineMap : MonoBehaviour
         }
         else
         {
-            Debug.Log($"¡Perdiste! Precisión alcanzada: {PrecisiondUsuario:F1}%");
+            Debug.Log($"¡Perdiste! Precisión alcanzada: {precisionUsuario:F1}%");
             juegoTerminado = true;
             // On a loss these objects are switched on, not off, despite the array name;
             // ResetearTrazos turns them back off.
