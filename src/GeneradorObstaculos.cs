@@ -11,12 +11,12 @@ public class GeneradorObstaculos : MonoBehaviour
     [SerializeField] private GameObject[] prefabObstaculo;
 
     private BoxCollider zonaGeneracion;
-    private Transform Obstaculo;
+    private Transform padreObstaculos;
 
     private void Awake()
     {
         zonaGeneracion = GetComponent<BoxCollider>();
-        Obstaculo = GetComponent<Transform>();
+        padreObstaculos = GetComponent<Transform>();
     }
     void Start()
     {
@@ -43,7 +43,7 @@ public class GeneradorObstaculos : MonoBehaviour
                 int indicePrefab = Random.Range(0, prefabObstaculo.Length);
 
                 // Obstacles become children of the spawner, so they move with it.
-                Instantiate(prefabObstaculo[indicePrefab], posicion, Quaternion.identity, Obstaculo);
+                Instantiate(prefabObstaculo[indicePrefab], posicion, Quaternion.identity, padreObstaculos);
             }          
         }
     }
