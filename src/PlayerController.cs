@@ -102,9 +102,6 @@ public class PlayerController : MonoBehaviour
 
     private void Visuals()
     {
-        Vector3 velAux = rb.linearVelocity;
-        velAux.y = 0;
-
         // Facing is frozen while movement is disabled so a map or door does not flip the sprite.
         if (PuedeMoverse)
         {
