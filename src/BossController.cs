@@ -422,7 +422,7 @@ public class BossController : MonoBehaviour
                 BossHandR.GetComponent<BossHand>().SetCanDamageBoss(true);
                 BossHandL.GetComponent<BossHand>().SetCanDamageBoss(true);
 
-                attackTimer = 1 * (1 - 0.5f * (maxHP - currentHP) / Math.Clamp(maxHP - 1, 1, 100)); ;
+                attackTimer = 1 * (1 - 0.5f * (maxHP - currentHP) / Math.Clamp(maxHP - 1, 1, 100));
                 attackPhase = 3;
                 Debug.Log("Starting Phase 3");
             }
