@@ -71,8 +71,7 @@ public class AudioManager : MonoBehaviour
     {
         AudioSource audioSource = Instantiate(soundFXObject, position, Quaternion.identity);
         audioSource.PlayOneShot(audioClip);
-        float clipLength = audioClip.length;
-        Destroy(audioSource.gameObject, clipLength);
+        Destroy(audioSource.gameObject, audioClip.length);
     }
 
     public void StopAudio()

@@ -21,8 +21,7 @@ public class BlobShadow : MonoBehaviour
         if (Physics.Raycast(ray, out hit))
         {
             shadow.SetActive(true);
-            var pos = hit.point;
-            shadow.transform.position = pos;
+            shadow.transform.position = hit.point;
         }
         else
         {
